@@ -1,0 +1,7 @@
+namespace rallaLin.Core.TabletProviders.Virtual {
+    /// <summary>
+    /// Pen-data signature produced by VirtualTabletProvider.
+    /// </summary>
+    public class VirtualSignature : SignatureWithPenData {
+    }
+}
