@@ -12,7 +12,9 @@ using rallaLin.Core.Helpers;
 using rallaLin.Core.TabletProviders;
 using rallaLin.Core.TabletProviders.Android;
 using rallaLin.Core.TabletProviders.FileSystem;
+using rallaLin.Core.TabletProviders.ShenzhenTechnology;
 using rallaLin.Core.TabletProviders.TouchScreen;
+using rallaLin.Core.TabletProviders.Virtual;
 using rallaLin.Core.TabletProviders.Wacom;
 using rallaLin.UserControls;
 

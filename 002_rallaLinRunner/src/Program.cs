@@ -14,16 +14,15 @@ namespace rallaLin.Runner
         {
             var component = new Component();
             Console.WriteLine("Текущая версия: " + component.GetComponentVersion());
+            // LoadDocument takes the PDF as a Base64 string; the relative path resolves against
+            // the working directory. It runs first, since the form it creates clears the settings.
+            var pdf = Convert.ToBase64String(File.ReadAllBytes("pdf.pdf"));
+
+            component.LoadDocument(pdf);
             component.SetTabletFont("Arial; 18pt");
             component.SetTabletProvider("TouchScreen");
             component.SetShowFramesMode(true);
             component.SetSignatureThickness(10d);
-
-            // LoadDocument takes the PDF as a Base64 string; the relative path resolves against
-            // the working directory.
-            var pdf = Convert.ToBase64String(File.ReadAllBytes("pdf.pdf"));
-
-            component.LoadDocument(pdf);
 
             // Установка дополнительной информации для штампа из файла - "stamp.xml"
             component.AddStampText(File.ReadAllText("stamp.xml"), false);

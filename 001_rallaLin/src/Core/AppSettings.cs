@@ -179,6 +179,8 @@ namespace rallaLin.Core
             if (parameters.Length > 1)
                 VirtualSignaturePath = parameters[1];
 
+            TabletProviders.TabletProviderFactory.CleanCurrentTabletProvider();
+
             // Raised after all three values are set, so handlers see the new mode and path
             // together.
             TabletProviderChanged?.Invoke(this, null);
@@ -248,6 +250,7 @@ namespace rallaLin.Core
         public static void Clear()
         {
             instance = null;
+            TabletProviders.TabletProviderFactory.CleanCurrentTabletProvider();
         }
     }
 }

@@ -1,3 +1,4 @@
+using rallaLin.Core;
 using rallaLin.Core.Extensions;
 
 using System;
@@ -56,9 +57,9 @@ namespace rallaLin.UserControls
                 using (var g = System.Drawing.Graphics.FromImage(pictureBox1.Image))
                 {
                     g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                    // A 10 px antialiased segment from the previous point joins the moves into one
-                    // continuous stroke.
-                    g.DrawLine(new System.Drawing.Pen(System.Drawing.Color.Black, 10), lastPoint, e.Location);
+                    // An antialiased segment of the set thickness from the previous point joins the
+                    // moves into one continuous stroke.
+                    g.DrawLine(new System.Drawing.Pen(System.Drawing.Color.Black, (float)AppSettings.Instance.SignatureThickness), lastPoint, e.Location);
                 }
 
                 pictureBox1.Invalidate();

@@ -17,8 +17,7 @@ namespace rallaLin.Core.TabletProviders {
         public const string SIMPLE_SIGNATURE_PROVIDER = "SimpleSignature";
 
         /// <summary>
-        /// Display names for the settings UI. The virtual provider has no entry and is reached only
-        /// through the default branch.
+        /// Display names for the settings UI.
         /// </summary>
         public static IDictionary<string, string> TabletProviderNames = new Dictionary<string, string> {
             { ANDROID_PROVIDER, "Приложение для Android" },
@@ -27,6 +26,7 @@ namespace rallaLin.Core.TabletProviders {
             { TOUCH_SCREEN_PROVIDER, "Тач-скрин" },
             { FILE_SYSTEM_PROVIDER, "Файловая система"},
             { SIMPLE_SIGNATURE_PROVIDER, "Простая электронная подпись"},
+            { VIRTUAL_PROVIDER, "Виртуальный планшет"},
         };
 
         /// <summary>
