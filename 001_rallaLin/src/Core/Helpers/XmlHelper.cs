@@ -30,9 +30,8 @@ namespace rallaLin.Core.Helpers
             {
                 new XmlSerializer(typeof(T)).Serialize(ms, obj);
 
-                // Encoding.Default is the system ANSI code page, while the serializer writes UTF-8
-                // by default, so non-ASCII text may come out garbled.
-                return Encoding.Default.GetString(ms.ToArray());
+                // The serializer writes UTF-8.
+                return Encoding.UTF8.GetString(ms.ToArray());
             }
         }
 

@@ -1,0 +1,111 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using PdfSharp.Pdf.IO;
+using rallaLin.Core;
+using rallaLin.Core.Helpers;
+using rallaLin.UserControls;
+using Xunit;
+
+namespace rallaLin.Tests
+{
+    public class ComponentTests
+    {
+        /// <summary>
+        /// The Runner's sequence on its samples, LoadDocument first.
+        /// </summary>
+        private static Component RunnerComponent()
+        {
+            var component = new Component();
+            component.LoadDocument(Ui.Base64("pdf.pdf"));
+            component.SetTabletFont("Arial; 18pt");
+            component.SetTabletProvider("TouchScreen");
+            component.SetShowFramesMode(true);
+            component.SetSignatureThickness(10d);
+            component.AddStampText(File.ReadAllText("stamp.xml"), false);
+            return component;
+        }
+
+        [Fact]
+        public void ProcessDocumentSync_WithASignatureSaved_GivesTheSignResultOrTheImage()
+        {
+            Ui.Run(() =>
+            {
+                foreach (var mode in new[] { 0, 1 })
+                {
+                    var component = RunnerComponent();
+                    Ui.When<TouchScreenSignatureArea>(area => { Samples.DrawStroke(area); area.AcceptButton.PerformClick(); });
+                    Ui.When<MainForm>(form =>
+                    {
+                        Samples.PlaceSignature(form, new Point(250, 200));
+                        Ui.Click(form, "tsbSave_Click");
+                    });
+
+                    var output = component.ProcessDocumentSync(mode);
+
+                    if (mode == 0)
+                    {
+                        var result = XmlHelper.FromXmlString<SignResult>(output);
+                        Assert.Equal("TouchScreenTabletProvider", result.TabletProviderName);
+                        Assert.Equal(1, result.Page);
+                        Assert.Null(result.Error);
+                        Assert.True(result.PdfBounds.Value.Height < 0);
+                        Assert.Equal(842 - result.PdfBounds.Value.Y, result.PdfBoundsAdapt.Value.Y, 3);
+                        Assert.NotEmpty(result.ImageBase64);
+                    }
+                    else
+                    {
+                        using (var image = new Bitmap(new MemoryStream(Convert.FromBase64String(output))))
+                        {
+                            var stroke = image.GetPixel(250, 180);
+                            Assert.True(stroke.A > 128 && stroke.R == 0, stroke.ToString());
+                            Assert.Equal(0, image.GetPixel(600, 500).A);
+                        }
+                    }
+                }
+            });
+        }
+    
+        [Fact]
+        public void ProcessDocumentSync_ClosedOrSavedUnsigned_GivesTheFormClosedTextOrTheErrorXml()
+        {
+            Ui.Run(() =>
+            {
+                var warned = false;
+                var component = RunnerComponent();
+                Ui.When<MainForm>(form => Ui.Click(form, "tsbCancel_Click"));
+                Assert.Equal("Форма закрыта 1C_SignPush", component.ProcessDocumentSync(0));
+
+                component = RunnerComponent();
+                Ui.CloseMessageBox(() => warned = true);
+                Ui.When<MainForm>(form => Ui.Click(form, "tsbSave_Click"));
+                var result = XmlHelper.FromXmlString<SignResult>(component.ProcessDocumentSync(0));
+
+                Assert.True(warned);
+                Assert.Equal("Подпись не добавлена", result.Error);
+                Assert.Null(result.PdfBounds);
+            });
+        }
+
+        [Fact]
+        public void LoadDocument_WithAStampText_ShowsTheStampAtTheBottomOfTheLastPage()
+        {
+            Ui.Run(() =>
+            {
+                var component = RunnerComponent();
+                Ui.When<MainForm>(form =>
+                {
+                    using (var shown = PdfReader.Open(new MemoryStream(Ui.Field<byte[]>(form, "pdfFile"))))
+                    {
+                        Assert.Empty(Samples.ImagesDrawn(shown.Pages[0]));
+                        var stamp = Samples.ImagesDrawn(shown.Pages[1]).Single();
+                        Assert.Equal(842 - 20, stamp.Bottom, 1);
+                    }
+                    Ui.Click(form, "tsbCancel_Click");
+                });
+                component.ProcessDocumentSync(0);
+            });
+        }
+    }
+}

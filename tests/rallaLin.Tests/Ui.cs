@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace rallaLin.Tests
+{
+    /// <summary>
+    /// Runs every test's Windows Forms work on one STA thread, and plays the user: an action
+    /// registered with When runs on the next form of its type once that form shows, inside the
+    /// modal loop that shows it.
+    /// </summary>
+    internal static class Ui
+    {
+        private static readonly BlockingCollection<Action> Queue = new BlockingCollection<Action>();
+
+        static Ui()
+        {
+            var thread = new Thread(() =>
+            {
+                foreach (var action in Queue.GetConsumingEnumerable()) action();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        public static void Run(Action test)
+        {
+            ExceptionDispatchInfo failure = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                Queue.Add(() =>
+                {
+                    try { test(); }
+                    catch (Exception e) { failure = ExceptionDispatchInfo.Capture(e); }
+                    finally
+                    {
+                        foreach (var form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
+                        done.Set();
+                    }
+                });
+                done.Wait();
+            }
+            failure?.Throw();
+        }
+
+        public static void When<T>(Action<T> act, Func<T, bool> match = null) where T : Form
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (o, e) =>
+            {
+                var form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && (match == null || match(f)));
+                if (form == null) return;
+                timer.Dispose();
+                act(form);
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Closes the next message box, telling that it showed.
+        /// </summary>
+        public static void CloseMessageBox(Action shown = null)
+        {
+            When<Form>(box => { shown?.Invoke(); box.Close(); }, f => f.GetType().Name == "MessageBoxForm");
+        }
+
+        public static object Call(object target, string method, params object[] args)
+        {
+            try
+            {
+                return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        public static void Click(object form, string handler)
+        {
+            Call(form, handler, null, EventArgs.Empty);
+        }
+
+        public static string Base64(string file)
+        {
+            return Convert.ToBase64String(File.ReadAllBytes(file));
+        }
+    }
+}
