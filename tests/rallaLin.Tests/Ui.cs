@@ -38,11 +38,7 @@ namespace rallaLin.Tests
                 {
                     try { test(); }
                     catch (Exception e) { failure = ExceptionDispatchInfo.Capture(e); }
-                    finally
-                    {
-                        foreach (var form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
-                        done.Set();
-                    }
+                    finally { done.Set(); }
                 });
                 done.Wait();
             }
