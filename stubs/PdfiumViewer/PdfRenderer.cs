@@ -141,14 +141,16 @@ namespace PdfiumViewer
                 (float)(display.Y + PageTop(page) * _scale));
         }
 
+        /// <summary>
+        /// The page whose rows of pixels hold y, -1 for none.
+        /// </summary>
         private int PageAt(int y)
         {
             if (Document == null) return -1;
-            var position = (y - DisplayRectangle.Y) / _scale;
+            var row = y - DisplayRectangle.Y;
             for (int i = 0; i < Document.PageSizes.Count; i++)
             {
-                position -= Document.PageSizes[i].Height;
-                if (position < 0) return y < DisplayRectangle.Y ? -1 : i;
+                if (row >= Math.Round(PageTop(i) * _scale) && row < Math.Round(PageTop(i + 1) * _scale)) return i;
             }
             return -1;
         }

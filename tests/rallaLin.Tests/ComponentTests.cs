@@ -100,7 +100,8 @@ namespace rallaLin.Tests
                     {
                         Assert.Empty(Samples.ImagesDrawn(shown.Pages[0]));
                         var stamp = Samples.ImagesDrawn(shown.Pages[1]).Single();
-                        Assert.Equal(842 - 20, stamp.Bottom, 1);
+                        Assert.Equal(20, stamp.Top, 1.0);
+                        Assert.Equal(595 / 2.0, stamp.X + stamp.Width / 2, 1.0);
                     }
                     Ui.Click(form, "tsbCancel_Click");
                 });

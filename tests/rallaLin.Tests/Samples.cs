@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -63,6 +64,41 @@ namespace rallaLin.Tests
                 }
             }
             return drawn;
+        }
+
+        /// <summary>
+        /// Opens the signing window on the document as Component.ProcessDocumentSync does, runs
+        /// act in it, closes it with Cancel unless act closed it, and gives the result.
+        /// </summary>
+        public static string InWindow(Action<Component> setup, Action<MainForm> act, int mode = 0, byte[] pdf = null)
+        {
+            string output = null;
+            Ui.Run(() =>
+            {
+                var component = new Component();
+                component.LoadDocument(Convert.ToBase64String(pdf ?? TwoPagePdf()));
+                setup(component);
+                Ui.When<MainForm>(form =>
+                {
+                    act(form);
+                    if (form.Visible) Ui.Click(form, "tsbCancel_Click");
+                });
+                output = component.ProcessDocumentSync(mode);
+            });
+            return output;
+        }
+
+        /// <summary>
+        /// Pixels per PDF point of the two-page document's A4 pages.
+        /// </summary>
+        public static double Scale(PdfRenderer renderer)
+        {
+            return renderer.DisplayRectangle.Height / (2 * 842.0);
+        }
+
+        public static SignaturePlaceholder Current(MainForm form)
+        {
+            return Ui.Field<SignaturePlaceholder>(form, "<_currentPlaceholder>k__BackingField");
         }
 
         public static PdfRenderer Renderer(MainForm form)

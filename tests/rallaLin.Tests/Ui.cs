@@ -29,15 +29,20 @@ namespace rallaLin.Tests
             thread.Start();
         }
 
+        /// <summary>
+        /// The first failure of a When action, which closes that action's form.
+        /// </summary>
+        private static ExceptionDispatchInfo failure;
+
         public static void Run(Action test)
         {
-            ExceptionDispatchInfo failure = null;
+            failure = null;
             using (var done = new ManualResetEventSlim())
             {
                 Queue.Add(() =>
                 {
                     try { test(); }
-                    catch (Exception e) { failure = ExceptionDispatchInfo.Capture(e); }
+                    catch (Exception e) { failure = failure ?? ExceptionDispatchInfo.Capture(e); }
                     finally { done.Set(); }
                 });
                 done.Wait();
@@ -53,7 +58,12 @@ namespace rallaLin.Tests
                 var form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && (match == null || match(f)));
                 if (form == null) return;
                 timer.Dispose();
-                act(form);
+                try { act(form); }
+                catch (Exception error)
+                {
+                    failure = failure ?? ExceptionDispatchInfo.Capture(error);
+                    form.Close();
+                }
             };
             timer.Start();
         }

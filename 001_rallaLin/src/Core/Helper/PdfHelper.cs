@@ -91,7 +91,9 @@ namespace rallaLin.Core.Helper
                 using (MemoryStream mss = new MemoryStream(imageBytes))
                 {
                     XImage img = XImage.FromStream(mss);
-                    graph.DrawImage(img, coords);
+                    // Drawn at 0.75 point per pixel (96 dpi), the size InsertStampToPdf places it
+                    // by, whatever resolution the image file states or lacks.
+                    graph.DrawImage(img, coords.X, coords.Y, 0.75 * img.PixelWidth, 0.75 * img.PixelHeight);
                 }
             }
             catch (Exception)
