@@ -76,6 +76,18 @@ namespace rallaLin.Tests
             When<Form>(box => { shown?.Invoke(); box.Close(); }, f => f.GetType().Name == "MessageBoxForm");
         }
 
+        /// <summary>
+        /// Picks the file in the next file dialog.
+        /// </summary>
+        public static void ChooseFile(string path)
+        {
+            When<Form>(dialog =>
+            {
+                dialog.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                dialog.AcceptButton.PerformClick();
+            }, f => f.GetType().Name == "DialogForm");
+        }
+
         public static object Call(object target, string method, params object[] args)
         {
             try
