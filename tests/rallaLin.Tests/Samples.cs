@@ -7,6 +7,7 @@ using PdfSharp.Pdf.Content;
 using PdfSharp.Pdf.Content.Objects;
 using System.Windows.Forms;
 using PdfiumViewer;
+using rallaLin.Core.Extensions;
 using rallaLin.UserControls;
 
 namespace rallaLin.Tests
@@ -99,6 +100,20 @@ namespace rallaLin.Tests
         public static SignaturePlaceholder Current(MainForm form)
         {
             return Ui.Field<SignaturePlaceholder>(form, "<_currentPlaceholder>k__BackingField");
+        }
+
+        /// <summary>
+        /// A PNG of the given size, red with a blue top-left pixel, as Base64.
+        /// </summary>
+        public static string Png(int width, int height)
+        {
+            using (var image = new Bitmap(width, height))
+            using (var gfx = Graphics.FromImage(image))
+            {
+                gfx.Clear(Color.Red);
+                image.SetPixel(0, 0, Color.Blue);
+                return Convert.ToBase64String(image.GetBytes());
+            }
         }
 
         public static PdfRenderer Renderer(MainForm form)

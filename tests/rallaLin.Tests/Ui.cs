@@ -34,8 +34,14 @@ namespace rallaLin.Tests
         /// </summary>
         private static ExceptionDispatchInfo failure;
 
+        /// <summary>
+        /// Set when a test left a window waiting for input: later tests then fail at once.
+        /// </summary>
+        private static bool blocked;
+
         public static void Run(Action test)
         {
+            if (blocked) throw new TimeoutException("An earlier test left a window open");
             failure = null;
             using (var done = new ManualResetEventSlim())
             {
@@ -45,7 +51,11 @@ namespace rallaLin.Tests
                     catch (Exception e) { failure = failure ?? ExceptionDispatchInfo.Capture(e); }
                     finally { done.Set(); }
                 });
-                done.Wait();
+                if (!done.Wait(TimeSpan.FromSeconds(60)))
+                {
+                    blocked = true;
+                    throw new TimeoutException("A window waited for input for a minute");
+                }
             }
             failure?.Throw();
         }

@@ -31,8 +31,9 @@ namespace rallaLin.Core.TabletProviders
             // scale 2.5 gives 500 by 200 pixels.
             var bmp = new Bitmap((int)(scale * sizeF.Width), (int)(scale * sizeF.Height), PixelFormat.Format32bppArgb);
             // DPI is raised by the same factor, so the bitmap keeps the same physical size when it
-            // is placed at the logical size.
-            bmp.SetResolution(bmp.HorizontalResolution * scale, bmp.VerticalResolution * scale);
+            // is placed at the logical size. A resolution of 0, which libgdiplus gives a new
+            // bitmap, counts as the screen's 96 dpi.
+            bmp.SetResolution((bmp.HorizontalResolution > 0 ? bmp.HorizontalResolution : 96) * scale, (bmp.VerticalResolution > 0 ? bmp.VerticalResolution : 96) * scale);
             using (var gfx = Graphics.FromImage(bmp))
             {
                 // A transparent background keeps the PDF content visible around the strokes.
