@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using PdfSharp.Pdf.IO;
 using rallaLin.Core;
 using rallaLin.Core.Helpers;
@@ -28,45 +29,55 @@ namespace rallaLin.Tests
         }
 
         [Fact]
-        public void ProcessDocumentSync_WithASignatureSaved_GivesTheSignResultOrTheImage()
+        public void Runner_WithAStrokeSignedAndSaved_WritesTheImageDrawnWithItsSettings()
         {
             Ui.Run(() =>
             {
-                foreach (var mode in new[] { 0, 1 })
+                File.Delete("SignResultList_res.xml");
+                Console.SetIn(new StringReader(Environment.NewLine));
+                Ui.When<TouchScreenSignatureArea>(area => { Samples.DrawStroke(area); area.AcceptButton.PerformClick(); });
+                Ui.When<MainForm>(form =>
                 {
-                    var component = RunnerComponent();
-                    Ui.When<TouchScreenSignatureArea>(area => { Samples.DrawStroke(area); area.AcceptButton.PerformClick(); });
-                    Ui.When<MainForm>(form =>
-                    {
-                        Samples.PlaceSignature(form, new Point(250, 200));
-                        Ui.Click(form, "tsbSave_Click");
-                    });
+                    Assert.Equal(18, AppSettings.Instance.TabletFont.Size);
+                    Samples.PlaceSignature(form, new Point(250, 200));
+                    Ui.Click(form, "tsbSave_Click");
+                });
 
-                    var output = component.ProcessDocumentSync(mode);
+                Assembly.Load("rallaLinRunner").GetType("rallaLin.Runner.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new string[0] });
 
-                    if (mode == 0)
-                    {
-                        var result = XmlHelper.FromXmlString<SignResult>(output);
-                        Assert.Equal("TouchScreenTabletProvider", result.TabletProviderName);
-                        Assert.Equal(1, result.Page);
-                        Assert.Null(result.Error);
-                        Assert.True(result.PdfBounds.Value.Height < 0);
-                        Assert.Equal(842 - result.PdfBounds.Value.Y, result.PdfBoundsAdapt.Value.Y, 3);
-                        Assert.NotEmpty(result.ImageBase64);
-                    }
-                    else
-                    {
-                        using (var image = new Bitmap(new MemoryStream(Convert.FromBase64String(output))))
-                        {
-                            var stroke = image.GetPixel(250, 180);
-                            Assert.True(stroke.A > 128 && stroke.R == 0, stroke.ToString());
-                            Assert.Equal(0, image.GetPixel(600, 500).A);
-                        }
-                    }
+                using (var image = new Bitmap(new MemoryStream(Convert.FromBase64String(File.ReadAllText("SignResultList_res.xml")))))
+                {
+                    var stroke = Enumerable.Range(0, 300).Count(y => image.GetPixel(250, y).A > 128);
+                    Assert.InRange(stroke, 10, 13);
+                    Assert.Equal(0, image.GetPixel(600, 500).A);
                 }
             });
         }
-    
+
+        [Fact]
+        public void ProcessDocumentSync0_WithASignatureSaved_GivesTheSignResult()
+        {
+            Ui.Run(() =>
+            {
+                var component = RunnerComponent();
+                Ui.When<TouchScreenSignatureArea>(area => { Samples.DrawStroke(area); area.AcceptButton.PerformClick(); });
+                Ui.When<MainForm>(form =>
+                {
+                    Samples.PlaceSignature(form, new Point(250, 200));
+                    Ui.Click(form, "tsbSave_Click");
+                });
+
+                var result = XmlHelper.FromXmlString<SignResult>(component.ProcessDocumentSync(0));
+
+                Assert.Equal("TouchScreenTabletProvider", result.TabletProviderName);
+                Assert.Equal(1, result.Page);
+                Assert.Null(result.Error);
+                Assert.True(result.PdfBounds.Value.Height < 0);
+                Assert.Equal(842 - result.PdfBounds.Value.Y, result.PdfBoundsAdapt.Value.Y, 3);
+                Assert.NotEmpty(result.ImageBase64);
+            });
+        }
+
         [Fact]
         public void ProcessDocumentSync_ClosedOrSavedUnsigned_GivesTheFormClosedTextOrTheErrorXml()
         {
