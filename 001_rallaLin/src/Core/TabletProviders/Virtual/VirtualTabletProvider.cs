@@ -19,7 +19,7 @@ namespace rallaLin.Core.TabletProviders.Virtual {
 
         public override Signature CaptureSign(SignInfo signInfo) {
             var resultPenData = new List<SignPenData>();
-            // An unknown mode returns a signature with an empty list, which renders nothing.
+            // An unknown mode gives no pen data, from which no signature image can be built.
             switch (_tabletMode) {
                 case "VirtualTablet_StaticSignature":
                     // Four pen-down points drawn as a single Z-shaped stroke.
