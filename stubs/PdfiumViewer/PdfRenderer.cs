@@ -17,6 +17,11 @@ namespace PdfiumViewer
         private readonly VScrollBar _vScroll = new VScrollBar { Dock = DockStyle.Right };
         private readonly HScrollBar _hScroll = new HScrollBar { Dock = DockStyle.Bottom, Visible = false };
         private readonly Dictionary<int, Bitmap> _renderedPages = new Dictionary<int, Bitmap>();
+        /// <summary>
+        /// The top of each page in points below the top of the first, then the height of all.
+        /// </summary>
+        private double[] _pageTops;
+        private double _widestPage;
         private Point _offset;
         private double _scale;
         private double _zoom = 1;
@@ -77,6 +82,12 @@ namespace PdfiumViewer
         public void Load(PdfDocument document)
         {
             Document = document;
+            _pageTops = new double[document.PageSizes.Count + 1];
+            for (int i = 0; i < document.PageSizes.Count; i++)
+            {
+                _pageTops[i + 1] = _pageTops[i] + document.PageSizes[i].Height;
+            }
+            _widestPage = document.PageSizes.Select(s => (double)s.Width).DefaultIfEmpty().Max();
             _offset = Point.Empty;
             _scale = 0;
             Relayout();
@@ -125,10 +136,10 @@ namespace PdfiumViewer
         private Size ViewSize => new Size(ClientSize.Width - _vScroll.Width, ClientSize.Height - (_hScroll.Visible ? _hScroll.Height : 0));
 
         private Size ContentSize => Document == null ? Size.Empty : new Size(
-            (int)Math.Round(Document.PageSizes.Max(s => s.Width) * _scale),
-            (int)Math.Round(Document.PageSizes.Sum(s => s.Height) * _scale));
+            (int)Math.Round(_widestPage * _scale),
+            (int)Math.Round(_pageTops[_pageTops.Length - 1] * _scale));
 
-        private double PageTop(int page) => Document.PageSizes.Take(page).Sum(s => (double)s.Height);
+        private double PageTop(int page) => _pageTops[page];
 
         /// <summary>
         /// Top-left corner of a page in client coordinates; narrower pages are centred.
@@ -192,7 +203,7 @@ namespace PdfiumViewer
 
             var width = ClientSize.Width - _vScroll.Width;
             _hScroll.Visible = _zoom > 1;
-            var scale = Math.Max(1, width) * _zoom / Document.PageSizes.Max(s => s.Width);
+            var scale = Math.Max(1, width) * _zoom / _widestPage;
             if (_scale > 0)
             {
                 _offset = new Point((int)(_offset.X * scale / _scale), (int)(_offset.Y * scale / _scale));
