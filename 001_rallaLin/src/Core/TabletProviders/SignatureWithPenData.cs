@@ -13,6 +13,18 @@ namespace rallaLin.Core.TabletProviders {
         public Tablet OriginalTablet { get; set; }
         public List<SignPenData> PenData { get; set; }
 
+        /// <summary>
+        /// Pre-renders Image at the signature's natural UI size. A zero width or height, such as
+        /// a single point, makes the Bitmap constructor throw.
+        /// </summary>
+        protected void RenderImage() {
+            var size = GetSignatureBoundsUI(1).Size;
+            this.Image = new Bitmap(size.Width, size.Height);
+            using (var gfx = Graphics.FromImage(this.Image)) {
+                this.RenderSignature(gfx, size, AppSettings.Instance.TabletFont, 1);
+            }
+        }
+
         public override void RenderSignature(Graphics gfx, Size uiSize, Font font, float scale = 1) {
             // Bounds of pen-down samples only, so the trimmed signature fills the target area.
             var b = GetSignatureBounds();

@@ -8,12 +8,7 @@ namespace rallaLin.Core.TabletProviders.ShenzhenTechnology {
     public class ShenzhenTechnologySignature : SignatureWithPenData {
         public ShenzhenTechnologySignature(List<SignPenData> penData) {
             this.PenData = penData;
-            var sizePol = GetSignatureBoundsUI(1).Size;
-            // A zero width or height, such as a single point, makes the Bitmap constructor throw.
-            this.Image = new Bitmap(sizePol.Width, sizePol.Height);
-            using (var gfx = Graphics.FromImage(this.Image)) {
-                this.RenderSignature(gfx, sizePol, AppSettings.Instance.TabletFont, 1);
-            }
+            this.RenderImage();
         }
         public override Rectangle GetSignatureBoundsUI(double zoom) {
             if (PenData == null) {

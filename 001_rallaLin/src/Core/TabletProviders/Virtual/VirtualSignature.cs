@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Drawing;
 
 namespace rallaLin.Core.TabletProviders.Virtual {
     /// <summary>
@@ -9,11 +8,7 @@ namespace rallaLin.Core.TabletProviders.Virtual {
     public class VirtualSignature : SignatureWithPenData {
         public VirtualSignature(List<SignPenData> penData) {
             this.PenData = penData;
-            var size = GetSignatureBoundsUI(1).Size;
-            this.Image = new Bitmap(size.Width, size.Height);
-            using (var gfx = Graphics.FromImage(this.Image)) {
-                this.RenderSignature(gfx, size, AppSettings.Instance.TabletFont, 1);
-            }
+            this.RenderImage();
         }
     }
 }
