@@ -244,6 +244,7 @@ namespace rallaLin
             {
                 DialogResult = DialogResult.OK;
                 Close();
+                return;
             }
             if(AppSettings.Instance.DefaultSimpleButtonMode)
             {
@@ -495,6 +496,10 @@ namespace rallaLin
 
         private void RefreshButtons()
         {
+            // CheckLicense runs first: read-only mode and a missing placeholder then only narrow
+            // what it enabled.
+            CheckLicense();
+
             // The label changes, but both cases close with Cancel.
             tsbCancel.Text = (_currentPlaceholder != null) ? "Отменить" : "Закрыть";
 
@@ -507,8 +512,8 @@ namespace rallaLin
             }
             else
             {
-                tsbSave.Enabled = _currentPlaceholder != null;
-                tsbErase.Enabled = _currentPlaceholder != null;
+                tsbSave.Enabled &= _currentPlaceholder != null;
+                tsbErase.Enabled &= _currentPlaceholder != null;
             }
 
             toolStripSeparator1.Visible = !AppSettings.Instance.DefaultSimpleButtonMode;
@@ -520,12 +525,6 @@ namespace rallaLin
             tsbErase.Visible = !AppSettings.Instance.DefaultSimpleButtonMode;
             tsbSaveToPDF.Visible = !AppSettings.Instance.DefaultSimpleButtonMode;
             tsbSave.Visible = !AppSettings.Instance.DefaultSimpleButtonMode;
-
-
-
-            // CheckLicense runs last, so the Enabled values it sets on the four buttons are the
-            // ones that remain.
-            CheckLicense();
         }
 
         private void tsbSave_Click(object sender, EventArgs e)
@@ -533,6 +532,7 @@ namespace rallaLin
             if (_currentPlaceholder == null || !_currentPlaceholder.IsPlaceValid())
             {
                 MessageBox.Show("Подпись не размещена или размещена не верно!");
+                return;
             }
 
             DialogResult = DialogResult.OK;
@@ -564,7 +564,7 @@ namespace rallaLin
 
             form.ShowDialog();
 
-            CheckLicense();
+            RefreshButtons();
         }
 
         private void tsbSaveToPDF_Click(object sender, EventArgs e)
@@ -609,8 +609,8 @@ namespace rallaLin
         private IEnumerable<SignatureContainer> GetSignatureContainers()
         {
             // The sequence is lazy. It is built when InsertSignaturesToPdf enumerates it and
-            // covers visible placeholders only.
-            return _signaturePlaceholders.Where(a => a.Visible).Select(x =>
+            // covers visible placeholders that hold a signature only.
+            return _signaturePlaceholders.Where(a => a.Visible && a.IsSigned()).Select(x =>
             {
                 var container = new SignatureContainer
                 {

@@ -244,7 +244,7 @@ namespace rallaLin
 
         private void signPanel_Paint(object sender, PaintEventArgs e)
         {
-            this.Signature.RenderSignature(e.Graphics, this.ClientSize, AppSettings.Instance.TabletFont, 1f);
+            this.Signature?.RenderSignature(e.Graphics, this.ClientSize, AppSettings.Instance.TabletFont, 1f);
             // A red frame for invalid PDF bounds takes precedence over the blue selection frame.
             if (!PdfBounds.IsValid)
             {

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using PdfSharp.Pdf.IO;
 using rallaLin.Core;
 using rallaLin.Core.Helpers;
@@ -79,7 +80,7 @@ namespace rallaLin.Tests
         }
 
         [Fact]
-        public void ProcessDocumentSync_ClosedOrSavedUnsigned_GivesTheFormClosedTextOrTheErrorXml()
+        public void ProcessDocumentSync_Closed_GivesTheFormClosedText_AndSaveUnsignedOnlyWarns()
         {
             Ui.Run(() =>
             {
@@ -90,12 +91,15 @@ namespace rallaLin.Tests
 
                 component = RunnerComponent();
                 Ui.CloseMessageBox(() => warned = true);
-                Ui.When<MainForm>(form => Ui.Click(form, "tsbSave_Click"));
-                var result = XmlHelper.FromXmlString<SignResult>(component.ProcessDocumentSync(0));
+                Ui.When<MainForm>(form =>
+                {
+                    Ui.Click(form, "tsbSave_Click");
+                    Assert.Equal(DialogResult.None, form.DialogResult);
+                    Ui.Click(form, "tsbCancel_Click");
+                });
 
+                Assert.Equal("Форма закрыта 1C_SignPush", component.ProcessDocumentSync(0));
                 Assert.True(warned);
-                Assert.Equal("Подпись не добавлена", result.Error);
-                Assert.Null(result.PdfBounds);
             });
         }
 
@@ -105,6 +109,15 @@ namespace rallaLin.Tests
             Ui.Run(() =>
             {
                 var component = RunnerComponent();
+                using (var stamp = new Bitmap(new MemoryStream(AppSettings.Instance.DefaultStampImage)))
+                using (var font = new Font("Arial", 8))
+                {
+                    // The borders of the two signer rows: each row is as tall as the text in it.
+                    var border = Color.FromArgb(83, 106, 194).ToArgb();
+                    var lines = Enumerable.Range(1, stamp.Height - 2).Where(y => new[] { 25, 158, 230 }.All(x => stamp.GetPixel(x, y).ToArgb() == border)).ToList();
+                    Assert.Equal(3, lines.Count);
+                    Assert.Equal(font.Height, lines[1] - lines[0]);
+                }
                 Ui.When<MainForm>(form =>
                 {
                     using (var shown = PdfReader.Open(new MemoryStream(Ui.Field<byte[]>(form, "pdfFile"))))

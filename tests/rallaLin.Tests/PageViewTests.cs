@@ -48,6 +48,16 @@ namespace rallaLin.Tests
         }
 
         [Fact]
+        public void ADragOnThePage_PlacesTheSignatureInTheDraggedBox()
+        {
+            Samples.InWindow(c => c.SetTabletProvider("Virtual"), form =>
+            {
+                Samples.PlaceSignature(form, new Point(300, 250), new Point(100, 100));
+                Assert.Equal(new Rectangle(100, 100, 200, 150), Samples.Current(form).Bounds);
+            });
+        }
+
+        [Fact]
         public void DraggingAPlaceholder_MovesItsPdfPlaceToTheNextPage_AndZoomKeepsIt()
         {
             Samples.InWindow(c => c.SetTabletProvider("Virtual"), form =>

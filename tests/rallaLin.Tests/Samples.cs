@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using PdfiumViewer;
 using rallaLin.Core.Extensions;
 using rallaLin.UserControls;
+using Xunit;
 
 namespace rallaLin.Tests
 {
@@ -122,13 +123,17 @@ namespace rallaLin.Tests
         }
 
         /// <summary>
-        /// Sign, then a click on the page at the given point of the renderer.
+        /// Sign, then a press on the page at the given point of the renderer and a release there
+        /// or, dragged, at another.
         /// </summary>
-        public static void PlaceSignature(MainForm form, Point click)
+        public static void PlaceSignature(MainForm form, Point click, Point? release = null)
         {
             Ui.Click(form, "tsbSign_Click");
             var catcher = Renderer(form).Controls.OfType<PlaceholderBoundsCatcher>().Single();
-            Ui.Call(catcher, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, click.X, click.Y, 0));
+            Assert.Equal(0, Renderer(form).Controls.GetChildIndex(catcher));
+            Ui.Call(catcher, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, click.X, click.Y, 0));
+            var up = release ?? click;
+            Ui.Call(catcher, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, up.X, up.Y, 0));
         }
 
         /// <summary>

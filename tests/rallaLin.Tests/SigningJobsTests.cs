@@ -31,12 +31,13 @@ namespace rallaLin.Tests
             var signatures = new List<SignResult>
             {
                 new SignResult { TabletProviderName = "WacomSignatureTabletProvider", Page = 1, PdfBounds = new RectangleF(100, 700, 150, -60), ImageBase64 = Samples.Png(300, 120) },
-                new SignResult { TabletProviderName = "TouchScreenTabletProvider", Page = 2, PdfBounds = new RectangleF(300, 400, 120, -50), ImageBase64 = Samples.Png(240, 100) }
+                new SignResult { TabletProviderName = "TouchScreenTabletProvider", Page = 2, PdfBounds = new RectangleF(300, 400, 120, -50), ImageBase64 = Samples.Png(240, 100) },
+                new SignResult { TabletProviderName = "OtherTabletProvider", Page = 2, PdfBounds = new RectangleF(100, 200, 120, -50), ImageBase64 = Samples.Png(240, 100) }
             };
             Samples.InWindow(c => c.LoadSignatures(signatures.ToXmlString()), form =>
             {
                 var renderer = Samples.Renderer(form);
-                var shown = renderer.Controls.OfType<SignaturePlaceholder>().OrderBy(p => p.PdfBounds.Page).ToList();
+                var shown = renderer.Controls.OfType<SignaturePlaceholder>().OrderBy(p => p.PdfBounds.Page).ThenBy(p => p.Signature == null).ToList();
 
                 Assert.IsType<WacomSignature>(shown[0].Signature);
                 Assert.IsType<TouchScreenSignature>(shown[1].Signature);
@@ -51,6 +52,16 @@ namespace rallaLin.Tests
                 }
                 Assert.Equal("Просмотр документа", form.Text);
                 Assert.False(Button(form, "tsbSign").Enabled || Button(form, "tsbSave").Enabled || Button(form, "tsbErase").Enabled);
+
+                // The unknown provider's placeholder has no signature: it paints its frame alone
+                // and the saved copy carries the other two.
+                var unknown = shown.Single(p => p.Signature == null);
+                using (var image = new Bitmap(unknown.Width, unknown.Height))
+                using (var gfx = Graphics.FromImage(image))
+                {
+                    Ui.Call(unknown, "signPanel_Paint", null, new PaintEventArgs(gfx, unknown.ClientRectangle));
+                }
+                Assert.Equal(2, ((IEnumerable<SignatureContainer>)Ui.Call(form, "GetSignatureContainers")).Count());
             });
         }
 

@@ -35,7 +35,7 @@ namespace rallaLin.UserControls
             this.Parent = parent;
 
             parent.Controls.Add(this);
-            parent.SendToBack();
+            this.BringToFront();
 
             this.ResumeLayout();
         }
@@ -52,6 +52,7 @@ namespace rallaLin.UserControls
         /// </summary>
         public void StartCapture()
         {
+            this.MouseDown += (o, e) => mouseDownLocation = e.Location;
             this.MouseUp += MainForm_MouseUp;
             this.Cursor = Cursors.Cross;
 
@@ -89,7 +90,7 @@ namespace rallaLin.UserControls
             this.MouseUp -= MainForm_MouseUp;
             this.Cursor = Cursors.Default;
 
-            mouseDownLocation = e.Location;
+            mouseCurrentLocation = e.Location;
             if (this.CapturedBounds != null)
             {
                 CapturedBounds(this, new CapturedBoundsEventArgs(GetRectangle()));

@@ -79,6 +79,7 @@ namespace rallaLin.UserControls
             if (pictureBox1.Image != null)
             {
                 // Dropping the image means the next stroke allocates a fresh blank bitmap.
+                pictureBox1.Image.Dispose();
                 pictureBox1.Image = null;
                 this.Invalidate();
             }

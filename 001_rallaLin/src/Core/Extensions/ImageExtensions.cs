@@ -22,11 +22,9 @@ namespace rallaLin.Core.Extensions {
             if (bytes == null) {
                 return null;
             }
-            // GDI+ images from a stream generally need that stream kept open, so images returned
-            // here may fail on later use.
-            using (var ms = new MemoryStream(bytes)) {
-                return Image.FromStream(ms);
-            }
+            // GDI+ images from a stream need that stream kept open, so it is left to the image.
+            var ms = new MemoryStream(bytes);
+            return Image.FromStream(ms);
         }
 
     }

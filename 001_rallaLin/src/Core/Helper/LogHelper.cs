@@ -8,11 +8,11 @@ namespace rallaLin.Core.Helper
     {
         public static void Info(string message)
         {
-            File.AppendAllText(Path.Combine(DirectoryHelper.GetCurrentExecutableAssemblyDirectory(), "log.txt"), DateTime.Now.ToString("dd.MM.yyyy hh:mm:ss") + ".   INFO: "+message + Environment.NewLine);
+            File.AppendAllText(Path.Combine(DirectoryHelper.GetCurrentExecutableAssemblyDirectory(), "log.txt"), DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss") + ".   INFO: "+message + Environment.NewLine);
         }
         public static void Error(string message)
         {
-            File.AppendAllText(Path.Combine(DirectoryHelper.GetCurrentExecutableAssemblyDirectory(), "log.txt"), DateTime.Now.ToString("dd.MM.yyyy hh:mm:ss") + ".   ERROR: " + message + Environment.NewLine);
+            File.AppendAllText(Path.Combine(DirectoryHelper.GetCurrentExecutableAssemblyDirectory(), "log.txt"), DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss") + ".   ERROR: " + message + Environment.NewLine);
         }
         public static void Error(Exception ex)
         {

@@ -65,7 +65,7 @@ namespace rallaLin.Core.Helper
             }
         }
 
-        public static void InsertImageToPdf(byte[] pdfFile, byte[] imageBytes, int page, XPoint coords)
+        public static byte[] InsertImageToPdf(byte[] pdfFile, byte[] imageBytes, int page, XPoint coords)
         {
             try
             {
@@ -73,6 +73,11 @@ namespace rallaLin.Core.Helper
                 using (var pdfDocument = PdfReader.Open(mem))
                 {
                     InsertImageToPdf(pdfDocument, imageBytes, page, coords);
+                    using (var result = new MemoryStream())
+                    {
+                        pdfDocument.Save(result);
+                        return result.ToArray();
+                    }
                 }
             }
             catch (Exception)
@@ -87,7 +92,7 @@ namespace rallaLin.Core.Helper
             try
             {
                 PdfPage pdfPage = pdfDocument.Pages[page];
-                XGraphics graph = XGraphics.FromPdfPage(pdfPage, XPageDirection.Downwards);
+                using (XGraphics graph = XGraphics.FromPdfPage(pdfPage, XPageDirection.Downwards))
                 using (MemoryStream mss = new MemoryStream(imageBytes))
                 {
                     XImage img = XImage.FromStream(mss);

@@ -24,7 +24,7 @@ namespace rallaLin.Core.Stamp
         private static Brush defaultBrush = new SolidBrush(defaultColor);
         private static float defaultStampBorderWidth = 2.0f;
         private static float defaultTableBorderWidth = 1.0f;
-        private static System.Drawing.Font defaultFont = new System.Drawing.Font("Arial", 6);
+        private static System.Drawing.Font defaultFont = new System.Drawing.Font("Arial", 8);
         private static System.Drawing.Font defaultCaptionFont = new System.Drawing.Font("Arial", 8);
         /// <summary>
         /// Text sits at the bottom of its row and is cut per character when too wide.
@@ -81,15 +81,17 @@ namespace rallaLin.Core.Stamp
             var height = CalculateHeight(stampInfo);
             // Pixel format with alpha so the transparent background survives the PNG encoding in
             // GetBytes.
-            var bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+            using var bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
             bitmap.SetResolution(96, 96);
             using (var gfx = Graphics.FromImage(bitmap))
+            using (var borderPen = new Pen(defaultColor, defaultStampBorderWidth))
+            using (var tablePen = new Pen(defaultColor, defaultTableBorderWidth))
             {
                 gfx.Clear(transparent ? Color.Transparent : Color.White);
                 gfx.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
                 // Size equals the bitmap, so the right and bottom border edges fall partly outside
                 // it.
-                gfx.DrawRectangle(new Pen(defaultColor, defaultStampBorderWidth),
+                gfx.DrawRectangle(borderPen,
                     new Rectangle(defaultHorizontalMargin, defaultVerticalMargin, width- defaultHorizontalMargin, height- defaultVerticalMargin));
        
                 
@@ -138,13 +140,13 @@ namespace rallaLin.Core.Stamp
 
                     // Table cells span columns 0-2, 3-5, 6-7 and 8-9, matching the text start
                     // columns above.
-                    gfx.DrawRectangle(new Pen(defaultColor, defaultTableBorderWidth),
+                    gfx.DrawRectangle(tablePen,
                         GetLineRectangle(line, 0, 3));
-                    gfx.DrawRectangle(new Pen(defaultColor, defaultTableBorderWidth),
+                    gfx.DrawRectangle(tablePen,
                         GetLineRectangle(line, 3, 3));
-                    gfx.DrawRectangle(new Pen(defaultColor, defaultTableBorderWidth),
+                    gfx.DrawRectangle(tablePen,
                         GetLineRectangle(line, 6, 2));
-                    gfx.DrawRectangle(new Pen(defaultColor, defaultTableBorderWidth),
+                    gfx.DrawRectangle(tablePen,
                         GetLineRectangle(line, 8, 2));
                     line++;
                 }

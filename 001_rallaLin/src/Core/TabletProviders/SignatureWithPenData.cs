@@ -29,7 +29,7 @@ namespace rallaLin.Core.TabletProviders {
             // Bounds of pen-down samples only, so the trimmed signature fills the target area.
             var b = GetSignatureBounds();
 
-            var pen = new Pen(Color.DarkBlue, scale * 0.7f) {
+            using var pen = new Pen(Color.DarkBlue, scale * 0.7f) {
                 StartCap = LineCap.Round,
                 EndCap = LineCap.Round,
                 LineJoin = LineJoin.Round
@@ -86,10 +86,10 @@ namespace rallaLin.Core.TabletProviders {
         }
 
         public override RectangleF GetSignatureBounds() {
-            if (PenData == null) {
+            // Empty also when there is no pen-down sample to take the bounds of.
+            if (PenData == null || !PenData.Any(rpd => rpd.sw != 0)) {
                 return RectangleF.Empty;
             }
-            // With no pen-down samples, Min throws InvalidOperationException.
             var points = PenData.Where(rpd => rpd.sw != 0);
 
             var minX = points.Min(pd => pd.x);

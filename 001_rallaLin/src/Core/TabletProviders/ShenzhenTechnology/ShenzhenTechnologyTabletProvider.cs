@@ -17,10 +17,10 @@ namespace rallaLin.Core.TabletProviders.ShenzhenTechnology {
                 // presumably milliseconds.
                 var signatureBinaryRawData = new byte[1024*1024];
                 if (shenzhenTechnologyTabletProvider.Api_GetSignature(0, signatureBinaryRawData, 60000) == 0) {
-                    // The device is closed only on success; both failure paths leave it open.
                     shenzhenTechnologyTabletProvider.Api_USB_Close();
                     return new ShenzhenTechnologySignature(parseSignaturePenData(signatureBinaryRawData).Cast<SignPenData>().ToList());
                 }
+                shenzhenTechnologyTabletProvider.Api_USB_Close();
                 throw new Exception("ShenzhenTechnology provider: singature was not captured");
             }
             throw new Exception("ShenzhenTechnology provider: device not found or some troubles with driver/USB port/etc");

@@ -44,8 +44,8 @@ namespace rallaLin.Core.TabletProviders.SimpleSignature {
                 var x = 0f;
                 var y = 0f;
                 // container:
-                var width = (float) uiSize.Width;
-                var height = (float) uiSize.Height;
+                var width = scale * uiSize.Width;
+                var height = scale * uiSize.Height;
                 // image:
                 var imageWidth = (float) this.Image.Width;
                 var imageHeight = (float) this.Image.Height;

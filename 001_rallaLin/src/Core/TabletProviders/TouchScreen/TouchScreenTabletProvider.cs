@@ -4,7 +4,7 @@ using rallaLin.UserControls;
 namespace rallaLin.Core.TabletProviders.TouchScreen {
     public class TouchScreenTabletProvider : TabletProvider {
         public override Signature CaptureSign(SignInfo signInfo) {
-            var tssa = new TouchScreenSignatureArea();
+            using var tssa = new TouchScreenSignatureArea();
 
             // Any result other than OK counts as a cancel and returns null.
             if (tssa.ShowDialog() != DialogResult.OK) {

@@ -42,11 +42,9 @@ namespace rallaLin.Core.TabletProviders.Wacom {
                                                                                     10.0f, RBFlags.RenderOutputBase64 | RBFlags.RenderColor32BPP | RBFlags.RenderBackgroundTransparent);
                     var img = System.Convert.FromBase64String(base64Image);
                     Image image;
-                    // The stream is closed right after loading. GDI+ generally expects the stream
-                    // to live as long as the Image, so later use of the image may fail.
-                    using (var ms = new MemoryStream(img)) {
-                        image = Image.FromStream(ms);
-                    }
+                    // The stream is left open: GDI+ needs it for as long as the Image lives.
+                    var ms = new MemoryStream(img);
+                    image = Image.FromStream(ms);
                     return new WacomSignature(image);
                 default:
                     throw new Exception("Unexpected error code ");
