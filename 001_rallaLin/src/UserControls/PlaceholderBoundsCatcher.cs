@@ -53,7 +53,7 @@ namespace rallaLin.UserControls
         public void StartCapture()
         {
             this.MouseDown += (o, e) => mouseDownLocation = e.Location;
-            this.MouseUp += MainForm_MouseUp;
+            this.MouseUp += PlaceholderBoundsCatcher_MouseUp;
             this.Cursor = Cursors.Cross;
 
             mouseDownLocation = Point.Empty;
@@ -85,9 +85,9 @@ namespace rallaLin.UserControls
             }
         }
 
-        private void MainForm_MouseUp(object sender, MouseEventArgs e)
+        private void PlaceholderBoundsCatcher_MouseUp(object sender, MouseEventArgs e)
         {
-            this.MouseUp -= MainForm_MouseUp;
+            this.MouseUp -= PlaceholderBoundsCatcher_MouseUp;
             this.Cursor = Cursors.Default;
 
             mouseCurrentLocation = e.Location;
