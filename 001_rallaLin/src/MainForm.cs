@@ -253,9 +253,9 @@ namespace rallaLin
                 defaultPlaceholder = defaultPlaceholder ?? new Rectangle { X = 10, Y = 10, Width = 320, Height = 180 };
             }
 
-            var pbb = new PlaceholderBoundsCatcher();
-            pbb.Attach(pdfRenderer1);
-            pbb.CapturedBounds += (o, pe) =>
+            var catcher = new PlaceholderBoundsCatcher();
+            catcher.Attach(pdfRenderer1);
+            catcher.CapturedBounds += (o, pe) =>
             {
                 var placeholderBounds = pe.CapturedBounds;
                 if (TabletProviderFactory.CurrentTabletProvider is AndroidTabletProvider)
@@ -264,21 +264,21 @@ namespace rallaLin
                     // size was dragged.
                     placeholderBounds = new Rectangle(pe.CapturedBounds.X, pe.CapturedBounds.Y, 160, 90);
                 }
-                ProcessPlaceholder(pbb, placeholderBounds, clientName);
+                ProcessPlaceholder(catcher, placeholderBounds, clientName);
             };
             // Without a default box, the catcher waits for the user. CapturedBounds then calls
             // ProcessPlaceholder.
             if (defaultPlaceholder == null)
             {
-                pbb.StartCapture();
+                catcher.StartCapture();
             }
             else
             {
-                ProcessPlaceholder(pbb, defaultPlaceholder.Value, clientName);
+                ProcessPlaceholder(catcher, defaultPlaceholder.Value, clientName);
             }
         }
 
-        private void ProcessPlaceholder(PlaceholderBoundsCatcher pbb, Rectangle placeholderBounds, string clientName)
+        private void ProcessPlaceholder(PlaceholderBoundsCatcher catcher, Rectangle placeholderBounds, string clientName)
         {
             if (AppSettings.Instance.DefaultSignatureImage != null)
             {
@@ -309,8 +309,8 @@ namespace rallaLin
             }
 
             // The catcher is used for a single placement. Each Sign click attaches a new one.
-            pbb?.Detach(pdfRenderer1);
-            pbb?.Dispose();
+            catcher?.Detach(pdfRenderer1);
+            catcher?.Dispose();
 
             RefreshButtons();
 
