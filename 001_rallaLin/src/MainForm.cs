@@ -240,7 +240,7 @@ namespace rallaLin
 
         private void AddSignature(string clientName)
         {
-            if (AppSettings.Instance.TabletProvider == "SimpleSignature")
+            if (AppSettings.Instance.TabletProvider == TabletProviderFactory.SIMPLE_SIGNATURE_PROVIDER)
             {
                 DialogResult = DialogResult.OK;
                 Close();
@@ -284,7 +284,7 @@ namespace rallaLin
             {
                 // Switching to FileSystem raises TabletProviderChanged, which refreshes the title
                 // and buttons.
-                AppSettings.Instance.SetTabletProvider("FileSystem");
+                AppSettings.Instance.SetTabletProvider(TabletProviderFactory.FILE_SYSTEM_PROVIDER);
                 var image = AppSettings.Instance.DefaultSignatureImage.FromBytes();
                 // Integer division shrinks wide images by a whole factor, keeping the aspect
                 // ratio. A 650×300 image gives factor 3 and a 216×100 box. A 399-wide image gives
