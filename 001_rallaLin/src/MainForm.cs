@@ -587,7 +587,7 @@ namespace rallaLin
         {
             // With no placeholder the document counts as valid, so a copy can be saved with only
             // the stamp.
-            return _currentPlaceholder == null ? true : _currentPlaceholder.IsPlaceValid() ? true : false;
+            return _currentPlaceholder == null || _currentPlaceholder.IsPlaceValid();
         }
 
         public void SaveDocument(IEnumerable<SignatureContainer> signatureContainers, string filePath)
