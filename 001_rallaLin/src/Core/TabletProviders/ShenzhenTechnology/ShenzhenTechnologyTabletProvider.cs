@@ -11,16 +11,16 @@ namespace rallaLin.Core.TabletProviders.ShenzhenTechnology {
         private const int POINT_SIZE = 6;
 
         public override Signature CaptureSign(SignInfo signInfo) {
-            var shenzhenTechnologyTabletProvider = new Fp430sApi();
-            if (shenzhenTechnologyTabletProvider.Api_USB_Open() == 0) {
+            var fp430sApi = new Fp430sApi();
+            if (fp430sApi.Api_USB_Open() == 0) {
                 // 1 MiB buffer for the device to fill. The timeout passed below is 60000,
                 // presumably milliseconds.
                 var signatureBinaryRawData = new byte[1024*1024];
-                if (shenzhenTechnologyTabletProvider.Api_GetSignature(0, signatureBinaryRawData, 60000) == 0) {
-                    shenzhenTechnologyTabletProvider.Api_USB_Close();
+                if (fp430sApi.Api_GetSignature(0, signatureBinaryRawData, 60000) == 0) {
+                    fp430sApi.Api_USB_Close();
                     return new ShenzhenTechnologySignature(parseSignaturePenData(signatureBinaryRawData).Cast<SignPenData>().ToList());
                 }
-                shenzhenTechnologyTabletProvider.Api_USB_Close();
+                fp430sApi.Api_USB_Close();
                 throw new Exception("ShenzhenTechnology provider: singature was not captured");
             }
             throw new Exception("ShenzhenTechnology provider: device not found or some troubles with driver/USB port/etc");
