@@ -9,7 +9,7 @@ namespace rallaLin.Core.Extensions {
         /// Looks up the icon in the form's own assembly, not this one.
         /// </summary>
         public static void SetIconFromResources(this Form form, string iconName) {
-            using (var stream = System.Reflection.Assembly.GetAssembly(form.GetType()).GetResourceSteam(iconName)) {
+            using (var stream = System.Reflection.Assembly.GetAssembly(form.GetType()).GetResourceStream(iconName)) {
                 form.Icon = new Icon(stream);
             }
         }
