@@ -45,7 +45,7 @@ namespace rallaLin.Core.Helper
                             PdfSignatureOptions options = new PdfSignatureOptions(fieldName, pageNum)
                             {
                                 Rectangle = new XRect(rect.X, y, width, height),
-                                AppearanceHandler = new SignAppearenceHandler(bitmapInfo.Bitmap),
+                                AppearanceHandler = new SignAppearanceHandler(bitmapInfo.Bitmap),
                             };
                             new PdfSignatureHandler(new DefaultSigner(SecurityHelper.GetCertificate()), null, options)
                                 .AttachToDocument(pdfDocument);
@@ -133,10 +133,10 @@ namespace rallaLin.Core.Helper
             }
         }
 
-        internal class SignAppearenceHandler : ISignatureAppearanceHandler
+        internal class SignAppearanceHandler : ISignatureAppearanceHandler
         {
             XImage image;
-            public SignAppearenceHandler(Bitmap bitmap)
+            public SignAppearanceHandler(Bitmap bitmap)
             {
                 image = XImage.FromGdiPlusImage(bitmap);
             }
