@@ -127,7 +127,7 @@ namespace rallaLin
             Page = PdfBounds.Page;
             // The aspect ratio is fixed here, after Bounds is assigned, and every corner resize
             // keeps it. For example, the default 266x178 gives about 1.494.
-            scaleKoeff = (float)this.Size.Width / (float)this.Size.Height;
+            scaleKoeff = (float)this.Size.Width / this.Size.Height;
             this.ResumeLayout();
             this.Name = "signaturePlaceholder1";
             this.Visible = true;

@@ -59,9 +59,7 @@ namespace rallaLin.Core.TabletProviders.Virtual {
                     break;
             }
 
-            var signature = new VirtualSignature(resultPenData);
-
-            return (Signature)signature;
+            return new VirtualSignature(resultPenData);
         }
     }
 }

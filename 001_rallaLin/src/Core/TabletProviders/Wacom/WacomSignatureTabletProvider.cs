@@ -41,11 +41,9 @@ namespace rallaLin.Core.TabletProviders.Wacom {
                                                                                     10.0f,
                                                                                     10.0f, RBFlags.RenderOutputBase64 | RBFlags.RenderColor32BPP | RBFlags.RenderBackgroundTransparent);
                     var img = System.Convert.FromBase64String(base64Image);
-                    Image image;
                     // The stream is left open: GDI+ needs it for as long as the Image lives.
                     var ms = new MemoryStream(img);
-                    image = Image.FromStream(ms);
-                    return new WacomSignature(image);
+                    return new WacomSignature(Image.FromStream(ms));
                 default:
                     throw new Exception("Unexpected error code ");
             }
